@@ -1,0 +1,63 @@
+using Ixlevia.AddressSearch.Uwp.Page;
+using Ixlevia.Model;
+using Ixlevia.ViewModel;
+using Windows.Foundation.Metadata;
+using Windows.Phone.UI.Input;
+using Windows.UI.Core;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Navigation;
+
+namespace Ixlevia
+{
+    public sealed partial class VisitListAddressesPage : Page
+    {
+        public VisitListAddressesPage()
+        {
+            InitializeComponent();
+            // The instance is cached, so its search results stay bound until a new parameter
+            // arrives.
+            NavigationCacheMode = NavigationCacheMode.Required;
+        }
+
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+            SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
+            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            {
+                // Back always leads to VisitListPage, whatever page opened this one.
+                Frame?.Navigate(typeof(VisitListPage));
+                a.Handled = true;
+            };
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed += (s, a) =>
+                {
+                    Frame?.Navigate(typeof(VisitListPage));
+                    a.Handled = true;
+                };
+            }
+
+            // A null parameter leaves the previous DataContext and results in place.
+            if (e.Parameter != null)
+            {
+                var viewModel = new AddressSearchResultViewModel(Frame);
+
+                // Any parameter that is not a VisitList still binds a new, empty result list.
+                var visitList = e.Parameter as VisitList;
+                if (visitList != null)
+                {
+                    foreach (var visit in visitList.Visits)
+                    {
+                        // This changes the Address objects held by the visit list itself, not
+                        // copies of them.
+                        visit.Address.Type = AddressType.VisitList;
+                        viewModel.SearchResults.Add(visit.Address);
+                    }
+                }
+                SearchResultControl.DataContext = viewModel;
+            }
+        }
+    }
+}

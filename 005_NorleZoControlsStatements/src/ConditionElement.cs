@@ -1,0 +1,23 @@
+using Windows.UI.Xaml;
+
+namespace NorleZo.Controls.Statements
+{
+    public abstract class ConditionElement : BooleanResultObject
+    {
+        #region Handlers
+
+        /// <summary>
+        /// Shared change callback for every input property of the conditions, so any input change
+        /// re-evaluates Result.
+        /// </summary>
+        protected static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var Element = d as ConditionElement;
+
+            if (Element != null)
+                Element.ComputeResult();
+        }
+
+        #endregion
+    }
+}
