@@ -3,8 +3,6 @@ using System.Linq;
 using Windows.Foundation;
 using Windows.System.Profile;
 using Windows.UI.Xaml;
-using Windows.UI.Xaml.Automation;
-using Windows.UI.Xaml.Automation.Peers;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 

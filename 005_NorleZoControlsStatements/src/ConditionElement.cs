@@ -14,7 +14,9 @@ namespace NorleZo.Controls.Statements
         {
             var Element = d as ConditionElement;
 
-            if (Element != null)
+            // In the designer, property changes do not recompute, so conditions keep their
+            // current or default Result.
+            if (Element != null && !Windows.ApplicationModel.DesignMode.DesignModeEnabled)
                 Element.ComputeResult();
         }
 

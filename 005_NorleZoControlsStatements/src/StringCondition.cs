@@ -54,7 +54,7 @@ namespace NorleZo.Controls.Statements
                                                     new UI.Xaml.PropertyMetadata(Operators.Equal, OnPropertyChanged));
 
         /// <summary>
-        /// Ignore comparison case
+        /// Compare with case (false: case is ignored)
         /// </summary>
         public bool IsCaseSensitive
         {
@@ -116,9 +116,9 @@ namespace NorleZo.Controls.Statements
             // it is.
             if (val1 != null && val2 != null)
             {
-                // When IsCaseSensitive is true, both sides are lower-cased before comparing.
+                // When IsCaseSensitive is false, both sides are lower-cased before comparing.
                 // Example: "Hello" StartsWith "HE" gives "hello" and "he", so the result is true.
-                if (caseSensitive)
+                if (!caseSensitive)
                 {
                     // ToLower follows the current culture's casing rules.
                     val1 = val1.ToLower();
