@@ -32,7 +32,7 @@ namespace Ixlevia
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
             SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
             {
-                Frame?.Navigate((address?.Type == AddressType.Visit) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.Todo) ? typeof(TodoListPage) : typeof(AddressSearchPage));
+                Frame?.Navigate((address?.Type == AddressType.VisitListAddress) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.TodoList) ? typeof(TodoListPage) : typeof(AddressSearchPage));
 
 
                 // Marking the request handled keeps the system from also running its default back
@@ -45,7 +45,7 @@ namespace Ixlevia
             {
                 HardwareButtons.BackPressed += (s, a) =>
                 {
-                    Frame?.Navigate((address?.Type == AddressType.Visit) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.Todo) ? typeof(TodoListPage) : typeof(AddressSearchPage));
+                    Frame?.Navigate((address?.Type == AddressType.VisitListAddress) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.TodoList) ? typeof(TodoListPage) : typeof(AddressSearchPage));
 
                     a.Handled = true;
                 };

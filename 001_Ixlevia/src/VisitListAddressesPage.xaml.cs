@@ -52,7 +52,7 @@ namespace Ixlevia
                     {
                         // This changes the Address objects held by the visit list itself, not
                         // copies of them.
-                        visit.Address.Type = AddressType.VisitList;
+                        visit.Address.Type = AddressType.VisitListAddress;
                         viewModel.SearchResults.Add(visit.Address);
                     }
                 }

@@ -119,7 +119,7 @@ namespace Ixlevia.BusinessLogic
                 // A new WCF client is created for each call, and none of them are closed here.
                 result = await new AddressSearchServiceClient().CheckLoginAsync(LoginToken);
 
-                if (result == AuthenticationToken.LoginResult.Success)
+                if (result == AuthenticationToken.LoginResult.Ok)
                 {
                     // get latest language and agent id
                     UwpUser user = await new AddressSearchServiceClient().GetUserAsync(LoginToken);
@@ -139,9 +139,9 @@ namespace Ixlevia.BusinessLogic
             catch (Exception e)
             {
                 await SendError(e);
-                // Any exception, network errors included, counts as a failed login after the
+                // Any exception, network errors included, counts as no connection after the
                 // support e-mail has been opened.
-                result = AuthenticationToken.LoginResult.Failed;
+                result = AuthenticationToken.LoginResult.NoConnection;
             }
 
             return result;
@@ -180,9 +180,9 @@ namespace Ixlevia.BusinessLogic
             catch (Exception e)
             {
                 await SendError(e);
-                // Service failures are reported as AccessDenied, so callers cannot tell them apart
+                // Service failures are reported as Failed, so callers cannot tell them apart
                 // from a real refusal.
-                result = AuthenticationToken.RegisterResult.AccessDenied;
+                result = AuthenticationToken.RegisterResult.Failed;
             }
 
             return result;
@@ -384,7 +384,7 @@ namespace Ixlevia.BusinessLogic
         public static async Task RegisterCallerTask()
         {
             // If we already have registered the task, do nothing
-            if (BackgroundTaskRegistration.AllTasks.Values.Any(taskRegistration => taskRegistration.Name == nameof(CallerIdBackgroundTask)))
+            if (BackgroundTaskRegistration.AllTasks.Values.Any(taskRegistration => taskRegistration.Name == nameof(CallerLookupTask)))
             {
                 return;
             }
@@ -405,10 +405,10 @@ namespace Ixlevia.BusinessLogic
                 cidTaskBuilder.SetTrigger(phoneTrigger);
                 // The entry point must be the full type name of the task class, and that class
                 // must also be declared in the package manifest.
-                cidTaskBuilder.TaskEntryPoint = typeof(CallerIdBackgroundTask).FullName;
+                cidTaskBuilder.TaskEntryPoint = typeof(CallerLookupTask).FullName;
                 // This registration name is what RegisterCallerTask checks for duplicates and what
                 // UnregisterCallerTask looks up.
-                cidTaskBuilder.Name = nameof(CallerIdBackgroundTask);
+                cidTaskBuilder.Name = nameof(CallerLookupTask);
 
                 try
                 {
@@ -444,10 +444,10 @@ namespace Ixlevia.BusinessLogic
         {
             foreach (IBackgroundTaskRegistration taskRegistration in BackgroundTaskRegistration.AllTasks.Values)
             {
-                // Matches on typeof(CallerIdBackgroundTask).Name, which equals the nameof value
+                // Matches on typeof(CallerLookupTask).Name, which equals the nameof value
                 // used as the registration name in RegisterCallerTask. Only the first match is
                 // removed, and Unregister(true) also cancels a running instance.
-                if (taskRegistration.Name == typeof(CallerIdBackgroundTask).Name)
+                if (taskRegistration.Name == typeof(CallerLookupTask).Name)
                 {
                     taskRegistration.Unregister(true);
                     break;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Threading.Tasks;
 using Ixlevia.Model;
-using Ixlevia.BusinessLogic.Settings;
 using Ixlevia.Core;
 using Windows.Devices.Geolocation;
 using Windows.UI.Xaml.Controls;

@@ -1,5 +1,4 @@
 using Ixlevia.Model;
-using Ixlevia.BusinessLogic.Settings;
 using Ixlevia.Core;
 using Windows.Devices.Geolocation;
 using Windows.UI.Xaml.Controls;

@@ -9,7 +9,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Popups;
 using Ixlevia.BackgroundTasks;
 using Windows.ApplicationModel.Calls;
-using Windows.ApplicationModel.Store;
 using Windows.ApplicationModel.Chat;
 
 namespace Ixlevia.ViewModel
@@ -65,14 +64,14 @@ namespace Ixlevia.ViewModel
             {
                 var contactPerson = contactPersonParam as ContactPerson;
 
-                await CoreBusinessLogic.SendEmail(mailToStr: contactPerson.Email);
+                await CoreBusinessLogic.SendEmail(recipient: contactPerson.Email, messageBody: string.Empty);
             });
 
             // Unlike the other commands, this one expects the phone number string itself, not a
             // ContactPerson.
             this.SmsCommand = new RelayCommand(executeAction: async number =>
             {
-                await CoreBusinessLogic.SendSms(number: number as string);
+                await CoreBusinessLogic.SendSms(recipient: number as string);
             });
         }
 

@@ -79,12 +79,12 @@ namespace Ixlevia.ViewModel
                     // The address is stored in settings before the server call, so it stays saved
                     // even if registration fails.
                     appSettings.EmailAddress = this.Email;
-                    var registerResult = await coreBusinessLogic.Register(email: this.Email);
+                    var registerResult = await coreBusinessLogic.Register(eMail: this.Email);
 
                     var registerResultValue = registerResult;
 
                     // Login when we successfully registered new user
-                    if (registerResultValue == AuthenticationToken.RegisterResult.Success)
+                    if (registerResultValue == AuthenticationToken.RegisterResult.Ok)
                     {
                         frame?.Navigate(sourcePageType: typeof(LoginPage));
                     }

@@ -42,10 +42,10 @@ namespace Ixlevia.ViewModel
                 Address address = (item as TodoItem).Address;
                 if (address is not null)
                 {
-                    // Marks the address as a visit address before navigating, changing the shared
-                    // object held by the to-do item.
-                    address.Type = AddressType.VisitAddress;
-                    frame?.Navigate(typeof(Ixlevia.View.AddressDetailPage), address);
+                    // Marks the address as a to-do address before navigating, changing the shared
+                    // object held by the to-do item, so back returns to the to-do list.
+                    address.Type = AddressType.TodoList;
+                    frame?.Navigate(typeof(Ixlevia.AddressDetailPage), address);
                 }
                 else
                 {

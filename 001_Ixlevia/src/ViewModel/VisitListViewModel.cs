@@ -37,7 +37,7 @@ namespace Ixlevia.ViewModel
             {
                 // Passes the command parameter through unchanged as the navigation argument for
                 // the addresses page.
-                frame?.Navigate(typeof(Ixlevia.View.VisitListAddressesPage), visitList);
+                frame?.Navigate(typeof(Ixlevia.VisitListAddressesPage), visitList);
             });
         }
     }

@@ -140,5 +140,7 @@ namespace Ixlevia.Core.Shared
     delete = 2384,
     UmsaetzeImportieren = 2410,
     UmsatzPlanungLöschen = 2555,
+    Realm = 1,
+    Search = 2,
   }
 }

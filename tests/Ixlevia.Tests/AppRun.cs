@@ -1,0 +1,44 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Ixlevia.AddressSearch.Uwp;
+using Ixlevia.BusinessLogic;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using WindowsStandIn;
+
+namespace Ixlevia.Tests
+{
+    /// <summary>Starts the app as the host does, in a fresh host with its own app data.</summary>
+    internal static class AppRun
+    {
+        public static Frame Start(string serverAddress = null, string email = null)
+        {
+            Host.Reset(Directory.CreateTempSubdirectory().FullName);
+            // A new process starts without a phone cache fetched and without a logged-in token.
+            typeof(AddressBusinessLogic).GetField("_isPhoneCacheInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(CoreBusinessLogic).GetProperty(nameof(CoreBusinessLogic.FullToken)).SetValue(null, null);
+
+            AppSettings.ServerAddress = serverAddress ?? $"http://127.0.0.1:{ClosedPort()}/HostCmdLineApp/AddressSearchService/";
+            if (email != null)
+            {
+                var settings = new AppSettings();
+                settings.Initialize();
+                settings.EmailAddress = email;
+            }
+
+            Application.Start(p => new App());
+            return (Frame)Window.Current.Content;
+        }
+
+        private static int ClosedPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
