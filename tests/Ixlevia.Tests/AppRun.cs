@@ -32,6 +32,13 @@ namespace Ixlevia.Tests
             return (Frame)Window.Current.Content;
         }
 
+        /// <summary>The page that the window's frame shows, which must be of that type.</summary>
+        public static T Page<T>() => Xunit.Assert.IsAssignableFrom<T>(((Frame)Window.Current.Content).Content);
+
+        /// <summary>A tap on a control: the command that the view binds runs with its parameter.</summary>
+        public static void Tap(System.Windows.Input.ICommand command, object parameter = null)
+            => Host.Run(() => command.Execute(parameter));
+
         private static int ClosedPort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
