@@ -68,6 +68,8 @@ namespace Ixlevia.Tests
 
             Tap(message.GoToInformationCommand);
             Page<InfoPage>();
+            Host.PressBack();
+            Page<MessagePage>();
         }
 
         [Fact]
