@@ -19,7 +19,7 @@ namespace AddressSearchServiceStandIn
         private AddressSearchService(Data data) => _data = data;
 
         public static AddressSearchService Load(string file)
-            => new AddressSearchService(JsonSerializer.Deserialize<Data>(File.ReadAllText(file), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } }));
+            => new AddressSearchService(JsonSerializer.Deserialize<Data>(File.ReadAllText(file), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } }));
 
         public async Task<string> GetVersionAsync() => _data.Version;
 

@@ -75,7 +75,6 @@ namespace Windows.ApplicationModel.Resources
     /// <summary>Reads Strings/&lt;language&gt;/Resources.resw in the app's folder.</summary>
     public sealed class ResourceLoader
     {
-        public static ResourceLoader GetForCurrentView() => new ResourceLoader();
         public static ResourceLoader GetForViewIndependentUse() => new ResourceLoader();
 
         public string GetString(string resource)
@@ -265,7 +264,6 @@ namespace Windows.ApplicationModel.Chat
     public sealed class ChatMessage
     {
         public IList<string> Recipients { get; } = new List<string>();
-        public string Body { get; set; }
     }
 
     public static class ChatMessageManager

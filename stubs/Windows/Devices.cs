@@ -157,12 +157,7 @@ namespace Windows.Services.Maps
 
     public sealed class MapLocation
     {
-        internal MapLocation(string displayName, Geopoint point)
-        {
-            DisplayName = displayName;
-            Point = point;
-        }
-        public string DisplayName { get; }
+        internal MapLocation(Geopoint point) => Point = point;
         public Geopoint Point { get; }
     }
 
@@ -178,10 +173,11 @@ namespace Windows.Services.Maps
         public static async Task<MapLocationFinderResult> FindLocationsAsync(string searchText, Geopoint referencePoint)
         {
             var locations = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "gazetteer.txt"))
+                .Where(line => !line.StartsWith("#"))
                 .Select(line => line.Split(';'))
                 .Where(f => f.Length == 3 && searchText.Contains(f[0], StringComparison.OrdinalIgnoreCase))
                 .OrderByDescending(f => f[0].Length)
-                .Select(f => new MapLocation(f[0], new Geopoint(new BasicGeoposition
+                .Select(f => new MapLocation(new Geopoint(new BasicGeoposition
                 {
                     Latitude = double.Parse(f[1], global::System.Globalization.CultureInfo.InvariantCulture),
                     Longitude = double.Parse(f[2], global::System.Globalization.CultureInfo.InvariantCulture),

@@ -25,7 +25,7 @@ namespace WindowsStandIn
         private static readonly Pointer Mouse = new Pointer(1);
         private static UiContext _ui = new UiContext();
 
-        public static TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(30);
+        private static readonly TimeSpan IdleTimeout = TimeSpan.FromSeconds(30);
 
         public static List<string> Log { get; } = new List<string>();
         public static List<string> Navigations { get; } = new List<string>();

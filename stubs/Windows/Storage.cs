@@ -12,12 +12,9 @@ using Windows.Foundation.Collections;
 namespace Windows.Storage
 {
     public enum ApplicationDataCreateDisposition { Always, Existing }
-    public enum CreationCollisionOption { GenerateUniqueName, ReplaceExisting, FailIfExists, OpenIfExists }
     public enum StorageDeleteOption { Default, PermanentDelete }
 
-    public interface IStorageItem { string Name { get; } string Path { get; } }
-    public interface IStorageFile : IStorageItem { }
-    public interface IStorageFolder : IStorageItem { }
+    public interface IStorageFile { string Name { get; } string Path { get; } }
 
     public sealed class ApplicationData
     {
@@ -59,14 +56,11 @@ namespace Windows.Storage
 
         public string Name { get; }
         public IPropertySet Values { get; }
-        public IReadOnlyDictionary<string, ApplicationDataContainer> Containers => _containers;
 
         public ApplicationDataContainer CreateContainer(string name, ApplicationDataCreateDisposition disposition)
         {
             if (!_containers.TryGetValue(name, out var container))
             {
-                if (disposition == ApplicationDataCreateDisposition.Existing)
-                    throw new KeyNotFoundException(name);
                 _containers[name] = container = new ApplicationDataContainer(name, _save);
                 _save();
             }
@@ -125,7 +119,7 @@ namespace Windows.Storage
         }
     }
 
-    public sealed class StorageFolder : IStorageFolder
+    public sealed class StorageFolder
     {
         private StorageFolder(string path) => Path = path;
 

@@ -344,13 +344,6 @@ namespace Windows.UI.Xaml.Media
         internal override Point Offset => new Point(Matrix.OffsetX, Matrix.OffsetY);
     }
 
-    public sealed class TranslateTransform : Transform
-    {
-        public double X { get; set; }
-        public double Y { get; set; }
-        internal override Point Offset => new Point(X, Y);
-    }
-
     public sealed class CompositeTransform : Transform
     {
         public double TranslateX { get; set; }
@@ -448,10 +441,7 @@ namespace Windows.UI.Xaml.Controls
         }
     }
 
-    public class UserControl : FrameworkElement
-    {
-        public UIElement Content { get; set; }
-    }
+    public class UserControl : FrameworkElement { }
 
     public class Page : UserControl
     {

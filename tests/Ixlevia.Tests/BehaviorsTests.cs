@@ -45,7 +45,7 @@ namespace Ixlevia.Tests
         public void Drag_refuses_another_render_transform()
         {
             Host.Reset(Directory.CreateTempSubdirectory().FullName);
-            var element = new FrameworkElement { RenderTransform = new TranslateTransform() };
+            var element = new FrameworkElement { RenderTransform = new MatrixTransform { Matrix = new Matrix(2, 0, 0, 2, 0, 0) } };
             PointerBehaviors.SetDrag(element, true);
 
             var error = Assert.ThrowsAny<Exception>(() => Window.Current.Content = element);

@@ -73,6 +73,27 @@ namespace Ixlevia.Tests
         }
 
         [Fact]
+        public void Message_page_words_each_result_and_offers_its_button()
+        {
+            using var server = new Server();
+            var frame = Start(server.Address);
+            foreach (var result in System.Enum.GetValues<AuthenticationToken.LoginResult>().Cast<object>()
+                .Concat(System.Enum.GetValues<AuthenticationToken.RegisterResult>().Cast<object>()))
+            {
+                Host.Run(() => frame.Navigate(typeof(MessagePage), result));
+                var message = Message();
+                Assert.Equal(LocalizedStrings.GetString($"{result.GetType().Name}_{result}"), message.Message);
+                Assert.Equal(result.ToString() == "Ok", message.ShowOkButton);
+                Assert.Equal(result is AuthenticationToken.LoginResult && result.ToString() != "Ok", message.ShowInfoButton);
+                if (message.ShowOkButton)
+                {
+                    Tap(message.OkCommand);
+                    Page<AddressSearchPage>();
+                }
+            }
+        }
+
+        [Fact]
         public void Main_menu_shows_four_tiles_and_opens_their_pages()
         {
             using var server = new Server().WithDevice(Anna);
@@ -158,7 +179,7 @@ namespace Ixlevia.Tests
         }
 
         [Fact]
-        public void Todo_list_by_target_date_finishes_items_and_opens_their_addresses()
+        public async System.Threading.Tasks.Task Todo_list_by_target_date_finishes_items_and_opens_their_addresses()
         {
             using var server = new Server().WithDevice(Anna);
             OpenTile(server, WorkflowSelectionContext.TodoList);
@@ -168,7 +189,7 @@ namespace Ixlevia.Tests
             Tap(todos.FinishTodoCommand, todos.TodoList[0]);
             Assert.Equal(new[] { 902, 900 }, todos.TodoList.Select(t => t.ActionId));
             var token = new AuthenticationToken { AgentId = 7 };
-            Assert.DoesNotContain(server.Service.GetTodoItemsAsync(token).Result, t => t.ActionId == 901);
+            Assert.DoesNotContain(await server.Service.GetTodoItemsAsync(token), t => t.ActionId == 901);
 
             Tap(todos.GotoAddressCommand, todos.TodoList[0]);
             Assert.Equal(LocalizedStrings.GetString("NoAddressDataAvailable"), Assert.Single(Host.Dialogs).Content);
