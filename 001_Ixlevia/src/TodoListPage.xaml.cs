@@ -1,5 +1,6 @@
 namespace Ixlevia.AddressSearch.Uwp.Page
 {
+    using System.Collections.Generic;
     using Ixlevia.BusinessLogic;
     using Ixlevia.Core;
     using Ixlevia.Model;
@@ -50,7 +51,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
             DataContext = viewModel;
             await addressBusinessLogic.Initialize();
             var todoItems = await addressBusinessLogic.GetTodoItems();
-            foreach (var todoItem in todoItems ?? new System.Collections.Generic.List<TodoItem>())
+            foreach (var todoItem in todoItems ?? new List<TodoItem>())
             {
                 viewModel.TodoList.Add(todoItem);
             }
