@@ -55,14 +55,10 @@ namespace Windows.ApplicationModel
             Id = new PackageId(name, version);
         }
 
-        internal static XDocument Manifest
-        {
-            get
-            {
-                string path = Path.Combine(AppContext.BaseDirectory, "Package.appxmanifest");
-                return File.Exists(path) ? XDocument.Load(path) : null;
-            }
-        }
+        private static readonly string ManifestPath = Path.Combine(AppContext.BaseDirectory, "Package.appxmanifest");
+
+        /// <summary>The manifest beside the app, read once; null where there is none.</summary>
+        internal static XDocument Manifest { get; } = File.Exists(ManifestPath) ? XDocument.Load(ManifestPath) : null;
 
         public static Package Current => _current ??= new Package();
         public PackageId Id { get; }

@@ -132,8 +132,6 @@ namespace WindowsStandIn
         {
             lock (Log) Log.Add(line);
             Console.WriteLine(line);
-            if (line.StartsWith("Navigate: "))
-                Navigations.Add(line.Substring("Navigate: ".Length));
         }
 
         internal static void Add<T>(List<T> list, T item, string line)

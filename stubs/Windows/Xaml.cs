@@ -459,7 +459,7 @@ namespace Windows.UI.Xaml.Controls
         /// <summary>Shows the page (one instance a type where the page asks to be cached), then raises its Loaded.</summary>
         public bool Navigate(Type sourcePageType, object parameter)
         {
-            WindowsStandIn.Host.Record("Navigate: " + sourcePageType.Name);
+            WindowsStandIn.Host.Add(WindowsStandIn.Host.Navigations, sourcePageType.Name, "Navigate: " + sourcePageType.Name);
             if (!_cache.TryGetValue(sourcePageType, out var page))
             {
                 page = (Page)Activator.CreateInstance(sourcePageType);
