@@ -40,10 +40,9 @@ namespace NorleZo.Controls.Statements
                     ck.ComputeResult();
                     break;
                 case Windows.Foundation.Collections.CollectionChange.ItemRemoved:
-                    ck = (ConditionElement)Conditions[(int)args.Index];
-                    // Unsubscribing stops a detached child from recomputing this If.
-                    ck.ResultChanged -= OnConditionResultChanged;
-                    ck.ComputeResult();
+                    // The event fires after the removal and does not carry the removed child, so
+                    // the result is recomputed from the conditions that are left.
+                    ComputeResult();
                     break;
                 default:
                     break;

@@ -39,10 +39,9 @@ namespace NorleZo.Controls.Statements
                     ck.ComputeResult();
                     break;
                 case Windows.Foundation.Collections.CollectionChange.ItemRemoved:
-                    ck = (ConditionElement)Conditions[(int)args.Index];
-                    // Unsubscribing stops a removed child from driving this element.
-                    ck.ResultChanged -= OnConditionResultChanged;
-                    ck.ComputeResult();
+                    // The event fires after the removal and does not carry the removed child, so
+                    // the result is recomputed from the conditions that are left.
+                    ComputeResult();
                     break;
                 default:
                     break;

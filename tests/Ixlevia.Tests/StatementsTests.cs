@@ -67,6 +67,26 @@ namespace Ixlevia.Tests
         }
 
         [Fact]
+        public void Removing_a_condition_recomputes_and_the_last_one_throws_nothing()
+        {
+            BooleanCondition falseOne = Bool(false), trueOne = Bool(true);
+            var and = With(new And(), falseOne, trueOne);
+            Assert.False(and.Result);
+            and.Conditions.Remove(falseOne);
+            Assert.True(and.Result);
+            and.Conditions.Remove(trueOne);
+
+            var @if = new If { Then = "then", Else = "else" };
+            @if.Conditions.Add(falseOne);
+            @if.Conditions.Add(trueOne);
+            @if.ComputeResult();
+            Assert.Equal("else", @if.Result);
+            @if.Conditions.Remove(falseOne);
+            Assert.Equal("then", @if.Result);
+            @if.Conditions.Remove(trueOne);
+        }
+
+        [Fact]
         public void String_condition_operators_case_and_nulls()
         {
             StringCondition S(string a, string b, StringCondition.Operators op, bool caseSensitive = false)
