@@ -1,9 +1,12 @@
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using Ixlevia.AddressSearch.Uwp;
 using Ixlevia.BusinessLogic;
+using Ixlevia.Model;
+using Ixlevia.ViewModel;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using WindowsStandIn;
@@ -30,6 +33,14 @@ namespace Ixlevia.Tests
 
             Application.Start(p => new App());
             return (Frame)Window.Current.Content;
+        }
+
+        /// <summary>Starts logged in as Anna and taps the main menu's tile of that context.</summary>
+        public static void OpenTile(Server server, WorkflowSelectionContext context)
+        {
+            Start(server.Address, AppStartTests.Anna);
+            var menu = (WorkflowSelectionViewModel)Page<WorkflowSelectionPage>().WorkflowSelection.DataContext;
+            Tap(menu.NavigateToContextCommand, menu.WorkflowSelections.Single(w => w.Context == context));
         }
 
         /// <summary>The page that the window's frame shows, which must be of that type.</summary>

@@ -13,13 +13,6 @@ namespace Ixlevia.Tests
     {
         private const string Anna = AppStartTests.Anna;
 
-        private static void OpenTile(Server server, WorkflowSelectionContext context)
-        {
-            Start(server.Address, Anna);
-            var menu = (WorkflowSelectionViewModel)Page<WorkflowSelectionPage>().WorkflowSelection.DataContext;
-            Tap(menu.NavigateToContextCommand, menu.WorkflowSelections.Single(w => w.Context == context));
-        }
-
         private static MessageViewModel Message() => (MessageViewModel)Page<MessagePage>().MessageControl.DataContext;
 
         private static RegisterViewModel StartUnregistered(Server server)

@@ -20,9 +20,7 @@ namespace Ixlevia.Tests
         /// <summary>Logs in, searches by name and returns the result list.</summary>
         private static AddressSearchResultViewModel Search(Server server, string name)
         {
-            Start(server.Address, Anna);
-            var menu = (WorkflowSelectionViewModel)Page<WorkflowSelectionPage>().WorkflowSelection.DataContext;
-            Tap(menu.NavigateToContextCommand, menu.WorkflowSelections[0]);
+            OpenTile(server, WorkflowSelectionContext.AddressSearch);
             var criteria = (AddressSearchViewModel)Page<AddressSearchPage>().DataContext;
             criteria.Name = name;
             Tap(criteria.SearchCommand, criteria);
@@ -31,9 +29,7 @@ namespace Ixlevia.Tests
 
         private static InfoViewModel OpenInfo(Server server)
         {
-            Start(server.Address, Anna);
-            var menu = (WorkflowSelectionViewModel)Page<WorkflowSelectionPage>().WorkflowSelection.DataContext;
-            Tap(menu.NavigateToContextCommand, menu.WorkflowSelections[3]);
+            OpenTile(server, WorkflowSelectionContext.Info);
             return (InfoViewModel)Page<InfoPage>().DataContext;
         }
 
