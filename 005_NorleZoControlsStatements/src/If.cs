@@ -210,6 +210,9 @@ namespace NorleZo.Controls.Statements
                     obj.ComputeResult();
                 }
             }
+
+            // A plain value or null raises no ResultChanged, so the If recomputes here itself.
+            ComputeResult();
         }
 
         /// <summary>

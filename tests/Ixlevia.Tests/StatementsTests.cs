@@ -64,6 +64,10 @@ namespace Ixlevia.Tests
 
             outer.IsInverted = true;
             Assert.Equal("outer else", statement.Content);
+            outer.Else = "new else";
+            Assert.Equal("new else", statement.Content);
+            outer.Else = null;
+            Assert.Null(statement.Content);
         }
 
         [Fact]
