@@ -92,10 +92,14 @@ namespace Behaviors
 		    // A separate instance per element, so elements never share press point, flag or
 		    // transform.
 		    PointerBehaviors mousies = new PointerBehaviors();
-		    c.Loaded += (ss, ee) =>
+		    RoutedEventHandler loaded = null;
+		    loaded = (ss, ee) =>
 		    {
 		        mousies.ControlDragInfrastructure(ss as FrameworkElement);
+		        // Wired once: a later load of the same element must not add the handlers again.
+		        c.Loaded -= loaded;
 		    };
+		    c.Loaded += loaded;
 		}
 
         /// <summary>
