@@ -16,6 +16,9 @@ namespace Ixlevia
 {
     public sealed partial class AddressDetailPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public AddressDetailPage()
         {
             InitializeComponent();
@@ -30,7 +33,7 @@ namespace Ixlevia
             base.OnNavigatedTo(e);
             var address = e.Parameter as Address;
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 Frame?.Navigate((address?.Type == AddressType.VisitListAddress) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.TodoList) ? typeof(TodoListPage) : typeof(AddressSearchPage));
 
@@ -43,7 +46,7 @@ namespace Ixlevia
             // is subscribed only there.
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate((address?.Type == AddressType.VisitListAddress) ? typeof(VisitListAddressesPage) : (address?.Type == AddressType.TodoList) ? typeof(TodoListPage) : typeof(AddressSearchPage));
 
@@ -115,6 +118,20 @@ namespace Ixlevia
             });
 
             (DiscountsControl.DataContext as DiscountViewModel).SearchCommand.Execute(DiscountsControl.DataContext);
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
+            }
         }
     }
 }

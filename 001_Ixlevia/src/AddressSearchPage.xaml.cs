@@ -1,5 +1,6 @@
 using Ixlevia.BusinessLogic;
 using Ixlevia.ViewModel;
+using System;
 using Windows.Foundation.Metadata;
 using Windows.Phone.UI.Input;
 using Windows.UI.Core;
@@ -13,6 +14,9 @@ namespace Ixlevia
     /// </summary>
     public sealed partial class AddressSearchPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public AddressSearchPage()
         {
             InitializeComponent();
@@ -24,7 +28,7 @@ namespace Ixlevia
         {
             base.OnNavigatedTo(e);
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 Frame?.Navigate(typeof(WorkflowSelectionPage));
                 a.Handled = true;
@@ -32,7 +36,7 @@ namespace Ixlevia
 
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate(typeof(WorkflowSelectionPage));
                     a.Handled = true;
@@ -43,6 +47,20 @@ namespace Ixlevia
             {
                 SearchResultControl.DataContext = new AddressSearchResultViewModel(Frame);
                 DataContext = CreateSearchViewModel();
+            }
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
             }
         }
 

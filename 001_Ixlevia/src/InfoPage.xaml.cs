@@ -1,6 +1,7 @@
 using Ixlevia.BusinessLogic;
 using Ixlevia.Core;
 using Ixlevia.ViewModel;
+using System;
 using Windows.Foundation.Metadata;
 using Windows.Phone.UI.Input;
 using Windows.UI.Core;
@@ -13,6 +14,9 @@ namespace Ixlevia
 {
     public sealed partial class InfoPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public InfoPage()
         {
             InitializeComponent();
@@ -51,7 +55,7 @@ namespace Ixlevia
             var pageToNavigateBack = e.Parameter as Page;
 
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 // The previous page's instance is passed on again as the parameter, so that page
                 // gets it back on arrival.
@@ -64,11 +68,25 @@ namespace Ixlevia
             // HardwareButtons is subscribed only where the phone contract is present.
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate(pageToNavigateBack != null ? pageToNavigateBack.GetType() : typeof(WorkflowSelectionPage), pageToNavigateBack);
                     a.Handled = true;
                 };
+            }
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
             }
         }
     }

@@ -141,18 +141,22 @@ namespace Ixlevia
             }
             this.MessageControl.DataContext = viewModel;
 
+            // The server version is fetched again on every visit. A failure is swallowed as above,
+            // for instance when the guarded setup threw before the business logic was initialised.
+            try
             {
-                // The server version is fetched again on every visit; if the guarded setup above
-                // threw before creating the business logic, this call has no instance to use and
-                // the exception is not caught here.
                 this._versionInformationViewModel = new Ixlevia.ViewModel.VersionInformationViewModel
                 {
                     ClientVersion = Ixlevia.BusinessLogic.CoreBusinessLogic.GetClientVersion(),
                     ServerVersion = await _coreBusinessLogic.GetServerVersion()
                 };
-            }
 
-            VersionInformation.DataContext = this._versionInformationViewModel;
+                VersionInformation.DataContext = this._versionInformationViewModel;
+            }
+            catch (Exception)
+            {
+                // nothing
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
     using Ixlevia.Core;
     using Ixlevia.Model;
     using Ixlevia.ViewModel;
+    using System;
     using Windows.Foundation.Metadata;
     using Windows.Phone.UI.Input;
     using Windows.UI.Core;
@@ -17,6 +18,9 @@ namespace Ixlevia.AddressSearch.Uwp.Page
     /// </summary>
     public sealed partial class TodoListPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public TodoListPage()
         {
             InitializeComponent();
@@ -26,7 +30,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
         {
             base.OnNavigatedTo(e);
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 Frame?.Navigate(typeof(WorkflowSelectionPage));
                 a.Handled = true;
@@ -34,7 +38,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
 
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate(typeof(WorkflowSelectionPage));
                     a.Handled = true;
@@ -57,6 +61,20 @@ namespace Ixlevia.AddressSearch.Uwp.Page
             }
             viewModel.IsEmptyResult = viewModel.TodoList.Count == 0;
             viewModel.IsSearching = false;
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using Ixlevia.AddressSearch.Uwp.Page;
 using Ixlevia.Model;
 using Ixlevia.ViewModel;
+using System;
 using Windows.Foundation.Metadata;
 using Windows.Phone.UI.Input;
 using Windows.UI.Core;
@@ -11,6 +12,9 @@ namespace Ixlevia
 {
     public sealed partial class VisitListAddressesPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public VisitListAddressesPage()
         {
             InitializeComponent();
@@ -23,7 +27,7 @@ namespace Ixlevia
         {
             base.OnNavigatedTo(e);
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 // Back always leads to VisitListPage, whatever page opened this one.
                 Frame?.Navigate(typeof(VisitListPage));
@@ -32,7 +36,7 @@ namespace Ixlevia
 
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate(typeof(VisitListPage));
                     a.Handled = true;
@@ -57,6 +61,20 @@ namespace Ixlevia
                     }
                 }
                 SearchResultControl.DataContext = viewModel;
+            }
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
             }
         }
     }

@@ -2,6 +2,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
 {
     using Ixlevia.BusinessLogic;
     using Ixlevia.ViewModel;
+    using System;
     using Windows.Foundation.Metadata;
     using Windows.Phone.UI.Input;
     using Windows.UI.Core;
@@ -13,6 +14,9 @@ namespace Ixlevia.AddressSearch.Uwp.Page
     /// </summary>
     public sealed partial class VisitListPage : Page
     {
+        private EventHandler<BackRequestedEventArgs> _backRequested;
+        private EventHandler<BackPressedEventArgs> _backPressed;
+
         public VisitListPage()
         {
             InitializeComponent();
@@ -22,7 +26,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
         {
             base.OnNavigatedTo(e);
             SystemNavigationManager.GetForCurrentView().AppViewBackButtonVisibility = AppViewBackButtonVisibility.Visible;
-            SystemNavigationManager.GetForCurrentView().BackRequested += (s, a) =>
+            SystemNavigationManager.GetForCurrentView().BackRequested += _backRequested = (s, a) =>
             {
                 Frame?.Navigate(typeof(WorkflowSelectionPage));
                 a.Handled = true;
@@ -30,7 +34,7 @@ namespace Ixlevia.AddressSearch.Uwp.Page
 
             if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
             {
-                HardwareButtons.BackPressed += (s, a) =>
+                HardwareButtons.BackPressed += _backPressed = (s, a) =>
                 {
                     Frame?.Navigate(typeof(WorkflowSelectionPage));
                     a.Handled = true;
@@ -48,6 +52,20 @@ namespace Ixlevia.AddressSearch.Uwp.Page
             }
             viewModel.IsEmptyResult = viewModel.VisitLists.Count == 0;
             viewModel.IsSearching = false;
+        }
+
+        /// <summary>
+        /// Removes the back handlers added on arrival, so a back press runs only those of the page shown.
+        /// </summary>
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            SystemNavigationManager.GetForCurrentView().BackRequested -= _backRequested;
+
+            if (ApiInformation.IsApiContractPresent("Windows.Phone.PhoneContract", 1, 0))
+            {
+                HardwareButtons.BackPressed -= _backPressed;
+            }
         }
     }
 }

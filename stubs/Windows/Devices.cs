@@ -24,11 +24,11 @@ namespace Windows.System
         public static string DomainName => "DomainName";
     }
 
-    /// <summary>The one local user: the host's account, its full name split into first and last name.</summary>
+    /// <summary>The one local user, while the host has one signed in: the host's account, its full name split into first and last name.</summary>
     public sealed class User
     {
         public static async Task<IReadOnlyList<User>> FindAllAsync(UserType type, UserAuthenticationStatus status)
-            => type == UserType.LocalUser && status == UserAuthenticationStatus.LocallyAuthenticated ? new[] { new User() } : new User[0];
+            => Host.SignedInUser && type == UserType.LocalUser && status == UserAuthenticationStatus.LocallyAuthenticated ? new[] { new User() } : new User[0];
 
         public async Task<object> GetPropertyAsync(string value)
         {

@@ -39,6 +39,9 @@ namespace WindowsStandIn
         /// <summary>What RequestAccessAsync answers.</summary>
         public static BackgroundAccessStatus BackgroundAccess { get; set; } = BackgroundAccessStatus.AlwaysAllowed;
 
+        /// <summary>Whether a local user is signed in, whom User.FindAllAsync finds (default: yes).</summary>
+        public static bool SignedInUser { get; set; } = true;
+
         /// <summary>The device's position (default: Linz).</summary>
         public static BasicGeoposition Position { get; set; } = DefaultPosition;
 
@@ -62,6 +65,7 @@ namespace WindowsStandIn
             BackgroundTaskRegistration.Reset();
             Windows.Globalization.ApplicationLanguages.PrimaryLanguageOverride = string.Empty;
             BackgroundAccess = BackgroundAccessStatus.AlwaysAllowed;
+            SignedInUser = true;
             Position = DefaultPosition;
             foreach (var list in new System.Collections.IList[] { Log, Navigations, Dialogs, Emails, SmsMessages, PhoneCalls, LaunchedUris, CallOrigins })
                 list.Clear();

@@ -448,6 +448,7 @@ namespace Windows.UI.Xaml.Controls
         public Frame Frame { get; internal set; }
         public NavigationCacheMode NavigationCacheMode { get; set; }
         protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
+        protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
     }
 
     public class Frame : ContentControl, INavigate
@@ -456,10 +457,11 @@ namespace Windows.UI.Xaml.Controls
 
         public bool Navigate(Type sourcePageType) => Navigate(sourcePageType, null);
 
-        /// <summary>Shows the page (one instance a type where the page asks to be cached), then raises its Loaded.</summary>
+        /// <summary>Leaves the shown page, shows the new one (one instance a type where the page asks to be cached), then raises its Loaded.</summary>
         public bool Navigate(Type sourcePageType, object parameter)
         {
             WindowsStandIn.Host.Add(WindowsStandIn.Host.Navigations, sourcePageType.Name, "Navigate: " + sourcePageType.Name);
+            (Content as Page)?.OnNavigatedFrom(new NavigationEventArgs(parameter, sourcePageType));
             if (!_cache.TryGetValue(sourcePageType, out var page))
             {
                 page = (Page)Activator.CreateInstance(sourcePageType);

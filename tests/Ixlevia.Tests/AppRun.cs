@@ -16,9 +16,10 @@ namespace Ixlevia.Tests
     /// <summary>Starts the app as the host does, in a fresh host with its own app data.</summary>
     internal static class AppRun
     {
-        public static Frame Start(string serverAddress = null, string email = null)
+        public static Frame Start(string serverAddress = null, string email = null, bool signedInUser = true)
         {
             Host.Reset(Directory.CreateTempSubdirectory().FullName);
+            Host.SignedInUser = signedInUser;
             // A new process starts without a phone cache fetched and without a logged-in token.
             typeof(AddressBusinessLogic).GetField("_isPhoneCacheInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             typeof(CoreBusinessLogic).GetProperty(nameof(CoreBusinessLogic.FullToken)).SetValue(null, null);

@@ -22,6 +22,15 @@ namespace Ixlevia.Tests
             Assert.False(string.IsNullOrEmpty(viewModel.Token.User.FirstName));
             Assert.False(string.IsNullOrEmpty(viewModel.Token.User.AccountName));
             Assert.Equal(new[] { "LoginPage", "RegisterPage" }, Host.Navigations);
+
+            // Without a signed-in user the token has no names; registering still logs in.
+            using var server = new Server();
+            AppRun.Start(server.Address, signedInUser: false);
+            viewModel = (RegisterViewModel)AppRun.Page<RegisterPage>().DataContext;
+            Assert.Null(viewModel.Token.User.FirstName);
+            viewModel.Email = Anna;
+            AppRun.Tap(viewModel.RegisterCommand);
+            AppRun.Page<WorkflowSelectionPage>();
         }
 
         [Fact]

@@ -105,6 +105,11 @@ namespace Ixlevia.Tests
                 Host.PressBack();
                 Page<WorkflowSelectionPage>();
             }
+
+            // The pages left behind no back handlers: back on the main menu navigates nowhere.
+            int seen = Host.Navigations.Count;
+            Host.PressBack();
+            Assert.Equal(seen, Host.Navigations.Count);
         }
 
         [Fact]
@@ -167,8 +172,13 @@ namespace Ixlevia.Tests
             Page<AddressDetailPage>();
             Host.PressBack();
             Page<VisitListAddressesPage>();
+
+            // A second visit of the cached pages: each back press navigates once.
+            Tap(addresses.ShowDetailsCommand, addresses.SearchResults[0]);
+            int seen = Host.Navigations.Count;
             Host.PressBack();
-            Page<VisitListPage>();
+            Host.PressBack();
+            Assert.Equal(new[] { "VisitListAddressesPage", "VisitListPage" }, Host.Navigations.Skip(seen));
         }
 
         [Fact]

@@ -48,6 +48,8 @@ namespace Ixlevia.Tests
             Assert.Equal("office@bauhof-lindner.example", Host.Emails[0].To.Single().Address);
             Assert.Equal("Address failure report (1 / Bauhof Lindner)", Host.Emails[1].Subject);
             Assert.Contains("ErpId: 10001", Host.Emails[1].Body);
+            Tap(new AddressViewModel().EmailCommand, address);
+            Assert.Equal("office@bauhof-lindner.example", Host.Emails[2].To.Single().Address);
 
             Tap(results.NavigateCommand, results.SearchResults[0]);
             Assert.Equal("ms-drive-to:?destination.latitude=48.3069&destination.longitude=14.2858", Assert.Single(Host.LaunchedUris).OriginalString);

@@ -89,12 +89,12 @@ namespace Ixlevia.BusinessLogic
             if (eMailAddress == null)
             {
                 // GetPlatformUser returns null when no locally authenticated user exists. In that
-                // case token.User stays null here, and in the else branch setting Email throws.
-                token.User = await GetPlatformUser();
+                // case the token gets a user without names, here and in the else branch.
+                token.User = await GetPlatformUser() ?? new UwpUser();
             }
             else
             {
-                token.User = await GetPlatformUser();
+                token.User = await GetPlatformUser() ?? new UwpUser();
                 token.User.Email = eMailAddress;
                 // Language is null unless a caller passes it. The initial LoginToken from
                 // Initialize therefore never carries a language.
@@ -338,7 +338,7 @@ namespace Ixlevia.BusinessLogic
         private static string _getErrorMessageEmailBody(Exception e)
         {
             // Reads LoginToken.User directly, so this throws if an error is reported before
-            // Initialize has completed or when no platform user was found.
+            // Initialize has completed.
             string message =
                 $@"User: [Ashwid: {LoginToken.Ashwid}; Name: {LoginToken.User.FirstName} {LoginToken.User.LastName}; eMail: {LoginToken.User.Email}]{Environment.NewLine}{Environment.NewLine}";
 

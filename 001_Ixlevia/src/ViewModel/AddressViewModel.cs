@@ -182,7 +182,7 @@ namespace Ixlevia.ViewModel
                 var addrParam = addressParam as AddressViewModel;
                 var addr = addrParam?.CreateAddress();
                 await CoreBusinessLogic.SendEmail(
-                       address?.Email,
+                       addr?.Email,
                        string.Empty
                     );
             });

@@ -22,7 +22,7 @@ namespace Ixlevia.ViewModel
         {
             viewModel.Name = "Max Mustermann";
             viewModel.PhoneNumberPrimary = "+43 666 777 888";
-            viewModel.PhoneNumberPrimary = "+43 666 888 999";
+            viewModel.PhoneNumberSecondary = "+43 666 888 999";
             viewModel.Email = "chimichanga@taccos.com";
             viewModel.Department = "A.B.C.D";
         }
