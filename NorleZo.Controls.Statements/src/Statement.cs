@@ -84,8 +84,7 @@ namespace NorleZo.Controls.Statements
                 UI.Xaml.Data.Binding binding = new UI.Xaml.Data.Binding();
                 binding.Path = new UI.Xaml.PropertyPath("Result");
                 binding.Source = ResultObject;
-                var temp = UI.Xaml.Controls.ContentControl.ContentProperty;
-                SetBinding(temp, binding);
+                SetBinding(UI.Xaml.Controls.ContentControl.ContentProperty, binding);
                 // Records that Content carries a binding that later has to be replaced.
                 IsAlreadyUseSetBinding = true;
             }

@@ -40,7 +40,7 @@ namespace Ixlevia.BusinessLogic
                 var proxy = new AddressSearchServiceClient();
                 var items = await proxy.GetVisitListsAsync(CoreBusinessLogic.FullToken);
                 // Visit lists are returned sorted by date, earliest first.
-                return items.ToList().OrderBy(i => i.Date).ToList();
+                return items.OrderBy(i => i.Date).ToList();
             }
             catch (Exception e)
             {
@@ -55,7 +55,7 @@ namespace Ixlevia.BusinessLogic
                 var proxy = new AddressSearchServiceClient();
                 var items = await proxy.GetTodoItemsAsync(CoreBusinessLogic.FullToken);
                 // To-do items are returned sorted by target date, earliest first.
-                return items.ToList().OrderBy(i => i.TargetDate).ToList();
+                return items.OrderBy(i => i.TargetDate).ToList();
             }
             catch (Exception e)
             {
@@ -118,10 +118,8 @@ namespace Ixlevia.BusinessLogic
                 
                 _isPhoneCacheInitialized = true;
 
-                var phones = new List<Phone>();
-                
                 var proxy = new AddressSearchServiceClient();
-                phones = (await proxy.GetPhonesAsync(CoreBusinessLogic.FullToken)).ToList();
+                var phones = (await proxy.GetPhonesAsync(CoreBusinessLogic.FullToken)).ToList();
 
                 var localCache = ApplicationData.Current.LocalCacheFolder;
                 StorageFile phoneCacheFile = null;

@@ -92,15 +92,15 @@ namespace Ixlevia.ViewModel
                     // point for the address lookup.
                     geolocator.DesiredAccuracyInMeters = 20;
 
-                    var startPosition = (await geolocator.GetGeopositionAsync());
+                    var startPosition = await geolocator.GetGeopositionAsync();
                     var location = startPosition.Coordinate;
 
                     var startPoint = new Geopoint(new BasicGeoposition() { Longitude = location.Point.Position.Longitude, Latitude = location.Point.Position.Latitude });
                     // Set before every lookup, since MapLocationFinder needs a service token.
                     MapService.ServiceToken = "YOUR_MAP_SERVICE_TOKEN";
-                    var locationResult = (await MapLocationFinder.FindLocationsAsync(
+                    var locationResult = await MapLocationFinder.FindLocationsAsync(
                         addressStr,
-                        startPoint));
+                        startPoint);
 
                     // Takes the first match; an empty result throws here and lands in the catch,
                     // which shows the failure dialog.
@@ -113,7 +113,7 @@ namespace Ixlevia.ViewModel
 
                     var uri = new Uri($"ms-drive-to:?destination.latitude={lat}&destination.longitude={lon}");
                     // A false result from the launcher is not reported to the user.
-                    var success = await Launcher.LaunchUriAsync(uri);
+                    await Launcher.LaunchUriAsync(uri);
                 }
                 catch (Exception ex)
                 {

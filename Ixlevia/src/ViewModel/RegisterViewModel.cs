@@ -81,10 +81,8 @@ namespace Ixlevia.ViewModel
                     appSettings.EmailAddress = this.Email;
                     var registerResult = await coreBusinessLogic.Register(eMail: this.Email);
 
-                    var registerResultValue = registerResult;
-
                     // Login when we successfully registered new user
-                    if (registerResultValue == AuthenticationToken.RegisterResult.Ok)
+                    if (registerResult == AuthenticationToken.RegisterResult.Ok)
                     {
                         frame?.Navigate(sourcePageType: typeof(LoginPage));
                     }
@@ -92,7 +90,7 @@ namespace Ixlevia.ViewModel
                     {
                         // The failed result is passed to the message page as its navigation
                         // parameter.
-                        frame?.Navigate(sourcePageType: typeof(MessagePage), parameter: registerResultValue);
+                        frame?.Navigate(sourcePageType: typeof(MessagePage), parameter: registerResult);
                     }
 
                 }
