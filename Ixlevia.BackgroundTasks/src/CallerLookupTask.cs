@@ -36,13 +36,13 @@ namespace Ixlevia.BackgroundTasks
         {
             // The result stays null unless a matching contact is found, and any exception also
             // leaves it null.
-            var phoneCallOigin = (PhoneCallOrigin)null;
+            PhoneCallOrigin phoneCallOrigin = null;
             try
             {
                 var phone = await GetPhone(phoneNumber);
                 if (phone != null)
                 {
-                    phoneCallOigin = new PhoneCallOrigin()
+                    phoneCallOrigin = new PhoneCallOrigin()
                     {
                         DisplayName = phone.DisplayName,
                         Location = phone.Location,
@@ -55,7 +55,7 @@ namespace Ixlevia.BackgroundTasks
             {
             }
 
-            return phoneCallOigin;
+            return phoneCallOrigin;
         }
 
         private void OnCanceled(IBackgroundTaskInstance sender, BackgroundTaskCancellationReason reason)

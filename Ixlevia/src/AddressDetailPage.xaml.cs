@@ -74,9 +74,9 @@ namespace Ixlevia
                     var contactPersons = await addressBusinessLogic.GetContactPersonsAsync(address);
                     // Contacts are sorted by name before they are added, so the list always
                     // appears in name order.
-                    foreach (var contactPersonParam in contactPersons.OrderBy(contactPersonParam => contactPersonParam.Name))
+                    foreach (var contactPerson in contactPersons.OrderBy(contactPerson => contactPerson.Name))
                     {
-                        viewModel.ContactPersons.Add(contactPersonParam);
+                        viewModel.ContactPersons.Add(contactPerson);
                     }
                 }
                 catch (Exception exception)
@@ -102,9 +102,9 @@ namespace Ixlevia
                 {
                     var discounts = await addressBusinessLogic.GetDiscountsAsync(address);
                     // Discounts are added in the order the business logic returns them.
-                    foreach (var discountParam in discounts)
+                    foreach (var discount in discounts)
                     {
-                        viewModel.Discounts.Add(discountParam);
+                        viewModel.Discounts.Add(discount);
                     }
                 }
                 catch (Exception exception)

@@ -205,8 +205,8 @@ namespace Ixlevia.ViewModel
         /// </summary>
         public Address CreateAddress()
         {
-            Address _address = new Address()
-            {          
+            Address address = new Address()
+            {
                 ErpId = this.ErpId,
                 Name = this.Name,
                 ZipCode = this.ZipCode,
@@ -216,7 +216,7 @@ namespace Ixlevia.ViewModel
                 Email = this.Email
             };
 
-            return _address;
+            return address;
         }
 
 
