@@ -27,7 +27,7 @@ namespace NorleZo.Controls.Statements
         /// <param name="args"></param>
         private void OnConditionsCollectionChanged(Windows.Foundation.Collections.IObservableVector<UI.Xaml.DependencyObject> sender, Windows.Foundation.Collections.IVectorChangedEventArgs args)
         {
-            ConditionElement ck = null;
+            ConditionElement insertedCondition = null;
 
             switch (args.CollectionChange)
             {
@@ -35,9 +35,9 @@ namespace NorleZo.Controls.Statements
                     // The index refers to the new item, already in place when the event fires.
                     // Subscribing before computing means a later change of that child reaches this
                     // If.
-                    ck = (ConditionElement)Conditions[(int)args.Index];
-                    ck.ResultChanged += OnConditionResultChanged;
-                    ck.ComputeResult();
+                    insertedCondition = (ConditionElement)Conditions[(int)args.Index];
+                    insertedCondition.ResultChanged += OnConditionResultChanged;
+                    insertedCondition.ComputeResult();
                     break;
                 case Windows.Foundation.Collections.CollectionChange.ItemRemoved:
                     // The event fires after the removal and does not carry the removed child, so

@@ -27,16 +27,16 @@ namespace NorleZo.Controls.Statements
         /// <param name="args"></param>
         private void OnConditionsCollectionChanged(Windows.Foundation.Collections.IObservableVector<UI.Xaml.DependencyObject> sender, Windows.Foundation.Collections.IVectorChangedEventArgs args)
         {
-            ConditionElement ck = null;
+            ConditionElement insertedCondition = null;
 
             switch (args.CollectionChange)
             {
                 case Windows.Foundation.Collections.CollectionChange.ItemInserted:
                     // Subscribe, then compute. The child's Result is current, and later changes
                     // recompute this element.
-                    ck = (ConditionElement)Conditions[(int)args.Index];
-                    ck.ResultChanged += OnConditionResultChanged;
-                    ck.ComputeResult();
+                    insertedCondition = (ConditionElement)Conditions[(int)args.Index];
+                    insertedCondition.ResultChanged += OnConditionResultChanged;
+                    insertedCondition.ComputeResult();
                     break;
                 case Windows.Foundation.Collections.CollectionChange.ItemRemoved:
                     // The event fires after the removal and does not carry the removed child, so

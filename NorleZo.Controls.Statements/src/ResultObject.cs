@@ -23,36 +23,36 @@ namespace NorleZo.Controls.Statements
             // retries with the current one.
             add
             {
-                EventHandler<DependencyPropertyChangedEventArgs> handler2;
-                EventHandler<DependencyPropertyChangedEventArgs> handler = this.m_ResultChanged;
+                EventHandler<DependencyPropertyChangedEventArgs> read;
+                EventHandler<DependencyPropertyChangedEventArgs> current = this.m_ResultChanged;
                 // Retrying matters because two threads adding at once would otherwise each combine
                 // from the same old list and one handler would be lost.
                 do
                 {
-                    handler2 = handler;
-                    EventHandler<DependencyPropertyChangedEventArgs> handler3 =
-                        (EventHandler<DependencyPropertyChangedEventArgs>)Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler<DependencyPropertyChangedEventArgs>>(
-                                  ref this.m_ResultChanged, handler3, handler2);
+                    read = current;
+                    EventHandler<DependencyPropertyChangedEventArgs> updated =
+                        (EventHandler<DependencyPropertyChangedEventArgs>)Delegate.Combine(read, value);
+                    current = Interlocked.CompareExchange<EventHandler<DependencyPropertyChangedEventArgs>>(
+                                  ref this.m_ResultChanged, updated, read);
                 }
-                while (handler != handler2);
+                while (current != read);
             }
             // Same compare-exchange loop as add, so an unsubscribe racing with another add or
             // remove is not lost.
             remove
             {
-                EventHandler<DependencyPropertyChangedEventArgs> handler2;
-                EventHandler<DependencyPropertyChangedEventArgs> handler = this.m_ResultChanged;
+                EventHandler<DependencyPropertyChangedEventArgs> read;
+                EventHandler<DependencyPropertyChangedEventArgs> current = this.m_ResultChanged;
 
                 do
                 {
-                    handler2 = handler;
-                    EventHandler<DependencyPropertyChangedEventArgs> handler3 =
-                        (EventHandler<DependencyPropertyChangedEventArgs>)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler<DependencyPropertyChangedEventArgs>>(
-                                  ref this.m_ResultChanged, handler3, handler2);
+                    read = current;
+                    EventHandler<DependencyPropertyChangedEventArgs> updated =
+                        (EventHandler<DependencyPropertyChangedEventArgs>)Delegate.Remove(read, value);
+                    current = Interlocked.CompareExchange<EventHandler<DependencyPropertyChangedEventArgs>>(
+                                  ref this.m_ResultChanged, updated, read);
                 }
-                while (handler != handler2);
+                while (current != read);
             }
         }
 
